@@ -1,0 +1,12 @@
+using UnityEngine.SceneManagement;
+using UnityEngine;
+
+public class Scene : MonoBehaviour
+{
+    public string sceneName;
+
+    public void OnClick()
+    {
+        SceneManager.LoadScene(sceneName);
+    }
+}
