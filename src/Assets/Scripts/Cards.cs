@@ -1,0 +1,12 @@
+//カードの種類（Noneはまだ出していない）
+public enum Cards
+{
+    Isebuy,
+    Konomi,
+    Kohaku,
+    Temari,
+    Amaru,
+    Hana,
+    Mayo,
+    None
+}

@@ -1,0 +1,6 @@
+//スペシャルのルール（2はCPUなし）
+public enum Special
+{
+    OnPicked,
+    NoPicked
+}
