@@ -1867,7 +1867,7 @@ public class Main : MonoBehaviour
                         + "が[" + note.cardName[5] + "]になりました。";
                     cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Card>().SetCardType(5);
                     cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Image>().sprite = cardSprite[5];
-                    return isAct;
+                    return true;
                 //小悪魔
                 case 6:
                     //ターンが切れる場合は，2回目以降の場合とする
