@@ -1,0 +1,88 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rules the jobs rest on: winning sets, reach lamps, the end of a round, the special rules.
+public class RuleTests
+{
+    static int[] Counter(string digits) => digits.Select(c => c - '0').ToArray();
+
+    static void RoundWith(string counter, int played)
+    {
+        Play.Match(30, special: 1);
+        Assert.True(Play.ToChoice());
+        Main.player[Play.Me].counter = Counter(counter);
+        Play.PlayAs(played);
+    }
+
+    [Theory]
+    [InlineData("0300000", 1, true)]   // four of a kind
+    [InlineData("0030200", 4, true)]   // two threes
+    [InlineData("0111110", 6, true)]   // all six
+    [InlineData("3000000", 0, false)]  // Isebuy makes no set
+    [InlineData("0220000", 1, false)]  // one three and a pair
+    public void WinningSets(string counter, int played, bool wins)
+    {
+        RoundWith(counter, played);
+        Assert.True(Play.WaitFor(() => Play.Line(Play.Window) != null || Play.Text("Canvas/Parent/Turn") == "Turn 2"));
+        Assert.Equal(wins, Play.Line(Play.Window + "/Message")?.Contains("Testerの勝利です") ?? false);
+    }
+
+    [Theory]
+    [InlineData("0310000", 2, "12")]  // a three: the pairs wait too
+    [InlineData("0111100", 5, "6")]   // five kinds: the sixth
+    [InlineData("0000000", 3, "")]
+    public void ReachLampsLightTheKindsThatWouldWin(string counter, int played, string lamps)
+    {
+        RoundWith(counter, played);
+        Assert.True(Play.WaitFor(() => Play.Text("Canvas/Parent/Turn") == "Turn 2"));
+        Assert.Equal(lamps, string.Concat(Enumerable.Range(0, 7).Where(j => Play.Line(Play.Frame(Play.Me) + "/FieldIcon" + j + "/Lamp") != null)));
+    }
+
+    [Fact]
+    public void NoWinnerAfterTurnTenReplaysTheRound()
+    {
+        Play.Match(31, special: 1);
+        Assert.True(Play.ToChoice());
+        Play.Main.turn = 10;
+        Play.Do("click " + Play.Hand(0));
+        Assert.Equal("決着がつきませんでした", Play.NextWindow());
+        Play.Do("click " + Play.Window + "/OK", "wait 1");
+        Assert.Equal("Turn 1", Play.Text("Canvas/Parent/Turn"));
+        Assert.All(Enumerable.Range(0, 4), seat => Assert.Equal(0, Main.player[seat].score));
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void SpecialRulesSayWhoHasASpecial(int rule)
+    {
+        Play.Match(32, special: rule);
+        Play.FirstCard(2);
+        int cpu = (Play.Me + 1) % 4;
+        Assert.Equal(rule != 1, Play.Line(Play.Frame(Play.Me) + "/SpecialLight") != null);
+        Play.Do("click " + Play.Frame(Play.Me) + "/Special");
+        Assert.Equal(rule != 1, Play.Line(Play.Window) != null);
+        Play.Do("click " + Play.Window + "/No");
+        Assert.Equal(rule == 0, Main.player[cpu].ability);
+        Play.Do("enter " + Play.Frame(cpu) + "/SpecialSlot");
+        Assert.Equal(rule == 0, Play.Line("Canvas/SpecialNote") != null);
+        Play.Do("exit " + Play.Frame(cpu) + "/SpecialSlot", "enter " + Play.Hand(0));
+        Assert.Equal(rule != 1, Play.Line("Canvas/SpecialNote") != null);
+    }
+
+    [Fact]
+    public void ACpusHanaIsUsedOnceAndLocked()
+    {
+        Play.Match(33, lv: 1, special: 0);
+        Play.FirstCard(3);
+        int cpu = (Play.Me + 1) % 4;
+        Main.player[cpu].first = 5;
+        Main.player[cpu].ability = true;
+        Play.Do("click " + Play.Hand(0));
+        Assert.NotNull(Play.Line(Play.Frame(cpu) + "/Special/Lock"));
+        Assert.False(Main.player[cpu].ability);
+        Assert.Contains(Main.player[cpu].playerName + "が[綿毛妖精の魅惑]を発動しました。", Play.NextWindow());
+    }
+}
