@@ -68,7 +68,7 @@ public static class Host
         {
             string path = PathOf(o);
             if (!o.activeInHierarchy || !path.StartsWith(under)) continue;
-            bool handled = o.GetComponent<EventTrigger>() != null || o.GetComponent<Button>() != null;
+            bool handled = o.GetComponent<EventTrigger>() != null || o.GetComponent<Button>() != null || o.GetComponent<InputField>() != null;
             text.Append(handled && EventSystem.Reaches(o) ? "* " : "  ").Append(path);
             if (o.GetComponent<Text>() is Text label) text.Append(" \"" + label.text.Replace("\n", "\\n") + "\"");
             if (o.GetComponent<InputField>() is InputField field) text.Append(" [" + field.text + "]");
@@ -200,8 +200,10 @@ public static class Host
         title.roomBuildButton = Picture(Make("Build", online, 0, -150), "build", true);
         title.roomBuildButton.AddComponent<Button>();
         Button("Close", online, 200, -150, title, t => t.CloseWindowOnline());
-
+        VolumeKnob(canvas, camera);
+        LinkButton("Link", canvas, 550, 300, u => u.OpenAddress("https://games.example/isepre"));
         Tutorial tutorial = canvas.AddComponent<Tutorial>();
+        Button("HowTo", canvas, 0, -160, tutorial, t => t.OpenTutorial());
         tutorial.pictures = FullScreen(Picture(Make("Pictures", canvas, active: false), "tutorial", true));
         tutorial.picture = Enumerable.Range(0, 6).Select(i => Picture(Make("Picture" + i, tutorial.pictures, active: false), "tutorial" + i)).ToArray();
         tutorial.buttons = Make("Buttons", canvas, active: false);
@@ -216,10 +218,6 @@ public static class Host
         Button("Prev", tutorial.buttons, -500, 0, tutorial, t => t.Prev());
         Button("Next", tutorial.buttons, 500, 0, tutorial, t => t.Next());
         Button("Close", tutorial.buttons, 550, 300, tutorial, t => t.CloseTutorial());
-        Button("HowTo", canvas, 0, -160, tutorial, t => t.OpenTutorial());
-
-        VolumeKnob(canvas, camera);
-        LinkButton("Link", canvas, 550, 300, u => u.OpenAddress("https://games.example/isepre"));
         return new[] { camera, canvas };
     }
 
