@@ -26,10 +26,10 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             GameObject copy = Clone((GameObject)(Object)original, null, map);
-            foreach (Object o in map.Values)
-                for (Type type = o.GetType(); o is Component && type != typeof(Component); type = type.BaseType)
+            foreach (Component c in map.Values.OfType<Component>().Where(c => !(c is Transform)))
+                for (Type type = c.GetType(); type != typeof(Component); type = type.BaseType)
                     foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        f.SetValue(o, Copied(f.GetValue(o), map));
+                        f.SetValue(c, Copied(f.GetValue(c), map));
             SceneManager.roots.Add(copy);
             return (T)(Object)copy;
         }
