@@ -146,7 +146,7 @@ namespace UnityEngine
         public Transform parent => parentT;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Quaternion rotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.euler; }
+        public Quaternion rotation { set => localEulerAngles = value.euler; }
         internal Vector3 position => parentT is null ? localPosition : parentT.position + localPosition;
 
         public Transform Find(string path)

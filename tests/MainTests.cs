@@ -29,7 +29,7 @@ public class MainTests
         string played = Play.Hand(1);
         var kept = Play.Cards(Play.Me).Select(Play.Name).Where(c => c != Play.Name(played)).ToList();
         Play.Do("click " + played);
-        Assert.True(Play.WaitFor(() => Play.Text("Canvas/Parent/Turn") == "Turn 2"));
+        Assert.True(Play.WaitFor(() => Play.Turn == "Turn 2"));
         for (int seat = 0; seat < 4; seat++)
         {
             Assert.Equal(1, Enumerable.Range(0, 7).Sum(type => Play.Count(seat, type)));
@@ -57,14 +57,14 @@ public class MainTests
         Assert.Null(Play.Line(Play.Frame(me) + "/Heart2"));
 
         Play.Do("click " + Play.Window + "/OK", "wait 1");
-        Assert.Equal("Turn 1", Play.Text("Canvas/Parent/Turn"));
+        Assert.Equal("Turn 1", Play.Turn);
         Assert.Equal(0, Play.Count(me, 1));
         Assert.NotNull(Play.Line(Play.Frame(me) + "/Heart1"));
         Assert.True(Play.ToChoice());
         string played = Play.Hand(0);
         var kept = Play.Cards(me).Select(Play.Name).Where(c => c != Play.Name(played)).ToList();
         Play.Do("click " + played);
-        Assert.True(Play.WaitFor(() => Play.Text("Canvas/Parent/Turn") == "Turn 2"));
+        Assert.True(Play.WaitFor(() => Play.Turn == "Turn 2"));
         Assert.Subset(Play.Cards((me + 3) % 4).Select(Play.Name).ToHashSet(), kept.ToHashSet());
     }
 
@@ -113,7 +113,7 @@ public class MainTests
         Assert.EndsWith("[水龍の威厳]を発動しました。対戦相手の上がりが制限されます。", Play.NextWindow());
         Play.Do("click " + Play.Window + "/OK");
         Assert.True(Play.ToChoice());
-        Assert.Equal("Turn 3", Play.Text("Canvas/Parent/Turn"));
+        Assert.Equal("Turn 3", Play.Turn);
         Play.Do("click " + Play.Hand(0));
         Assert.Equal(Main.player[(Play.Me + 1) % 4].playerName + "の勝利です", Play.NextWindow());
     }
@@ -182,7 +182,7 @@ public class MainTests
     // Waits for the next turn and puts the human under an opponent's Mayo before his choice.
     static string UnderMayo(int turn)
     {
-        Assert.True(Play.WaitFor(() => Play.Text("Canvas/Parent/Turn") == "Turn " + turn));
+        Assert.True(Play.WaitFor(() => Play.Turn == "Turn " + turn));
         Main.player[Play.Me].otherMayo = true;
         return Play.NextWindow();
     }
@@ -205,7 +205,7 @@ public class MainTests
         Play.Do("click " + Play.Window + "/OK");
         Assert.Equal("このターン、出すカードはランダムです。", UnderMayo(5));
         Play.Do("click " + Play.Window + "/OK");
-        Assert.True(Play.WaitFor(() => Play.Text("Canvas/Parent/Turn") == "Turn 6"));
+        Assert.True(Play.WaitFor(() => Play.Turn == "Turn 6"));
     }
 
     [Fact]

@@ -85,7 +85,7 @@ static class Play
         Do("click " + card);
     }
 
-    public static string Turn => Line("Canvas/Parent/Turn");
+    public static string Turn => Text("Canvas/Parent/Turn");
     public static int Count(int seat, int type) => int.Parse(Text(Frame(seat) + "/FieldIcon" + type + "/FieldNum"));
 
     // Turn 1 played with a card of the given kind, which becomes the human's special; waits for his turn 2.

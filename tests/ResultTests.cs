@@ -79,7 +79,7 @@ public class ResultTests
         Play.Do("wait 130");
         Assert.StartsWith("OpenURL https://twitter.com/intent/tweet?&text=%23いせプレ", Play.Printed("click Canvas/Tweet"));
         Play.Do("click Canvas/Retry", "wait 1");
-        Assert.Equal("Turn 1", Play.Text("Canvas/Parent/Turn"));
+        Assert.Equal("Turn 1", Play.Turn);
         Assert.All(Main.player, p => Assert.Equal(0, p.score));
     }
 }

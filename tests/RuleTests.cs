@@ -24,7 +24,7 @@ public class RuleTests
     public void WinningSets(string counter, int played, bool wins)
     {
         RoundWith(counter, played);
-        Assert.True(Play.WaitFor(() => Play.Line(Play.Window) != null || Play.Text("Canvas/Parent/Turn") == "Turn 2"));
+        Assert.True(Play.WaitFor(() => Play.Line(Play.Window) != null || Play.Turn == "Turn 2"));
         Assert.Equal(wins, Play.Line(Play.Window + "/Message")?.Contains("Testerの勝利です") ?? false);
     }
 
@@ -35,7 +35,7 @@ public class RuleTests
     public void ReachLampsLightTheKindsThatWouldWin(string counter, int played, string lamps)
     {
         RoundWith(counter, played);
-        Assert.True(Play.WaitFor(() => Play.Text("Canvas/Parent/Turn") == "Turn 2"));
+        Assert.True(Play.WaitFor(() => Play.Turn == "Turn 2"));
         Assert.Equal(lamps, string.Concat(Enumerable.Range(0, 7).Where(j => Play.Line(Play.Frame(Play.Me) + "/FieldIcon" + j + "/Lamp") != null)));
     }
 
@@ -48,7 +48,7 @@ public class RuleTests
         Play.Do("click " + Play.Hand(0));
         Assert.Equal("決着がつきませんでした", Play.NextWindow());
         Play.Do("click " + Play.Window + "/OK", "wait 1");
-        Assert.Equal("Turn 1", Play.Text("Canvas/Parent/Turn"));
+        Assert.Equal("Turn 1", Play.Turn);
         Assert.All(Enumerable.Range(0, 4), seat => Assert.Equal(0, Main.player[seat].score));
     }
 
