@@ -382,6 +382,7 @@ public static class Host
         }
         SceneButton("Retry", canvas, -200, -320, "Main");
         LinkButton("Tweet", canvas, 200, -320, u => u.OpenTwitter());
+        // Drawn over the frames, Retry and Tweet until Result reveals each just above it.
         FullScreen(Picture(Make("BackGround", canvas), "background", true));
         GameObject stat = FullScreen(Picture(Make("StatWindow", canvas, active: false), "window", true));
         Label("Message", stat, 0, 200);
