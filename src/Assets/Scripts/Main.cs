@@ -88,8 +88,8 @@ public class Main : MonoBehaviour
         string opMsg;
         switch (specialCond)
         {
-            case 0: opMsg = "スペシャル: 全員あり"; break;
-            case 1: opMsg = "スペシャル: 全員なし"; break;
+            case (int)Special.OnPicked: opMsg = "スペシャル: 全員あり"; break;
+            case (int)Special.NoPicked: opMsg = "スペシャル: 全員なし"; break;
             default: opMsg = "スペシャル: CPUなし"; break;
         }
         parent.transform.Find("Option").gameObject.GetComponent<Text>().text = opMsg;
@@ -591,7 +591,7 @@ public class Main : MonoBehaviour
                         {
                             player[i].hand = new List<int>();
                             player[i].counter = new int[7];
-                            player[i].first = 7;
+                            player[i].first = (int)Cards.None;
                             player[i].ability = false;
                             player[i].otherKohaku = 0;
                             player[i].myTemari = -1;
@@ -748,17 +748,17 @@ public class Main : MonoBehaviour
         player[pl].counter[cardType]++;
         frame[pl].transform.Find("FieldIcon" + cardType).gameObject.transform.Find("FieldNum").gameObject.GetComponent<Text>().text = player[pl].counter[cardType] + "";
         //7の場合は最初の1枚目
-        if (player[pl].first == 7)
+        if (player[pl].first == (int)Cards.None)
         {
             player[pl].first = cardType;
 
             //自分はモードによる
             switch (specialCond)
             {
-                case 0:
+                case (int)Special.OnPicked:
                     player[pl].ability = true;
                     break;
-                case 1:
+                case (int)Special.NoPicked:
                     player[pl].ability = false;
                     break;
                 default:

@@ -73,7 +73,7 @@ public class Note : MonoBehaviour
     public void OnSpecialNoteRight(int frame)
     {
         if (Main.player[frame].first == (int)Cards.None) return;
-        if (main.specialCond == 1) return;
+        if (main.specialCond == (int)Special.NoPicked) return;
         if (main.specialCond == 2 && main.playerId != frame) return;
         specialNote.SetActive(true);
         specialText.GetComponent<Text>().text = abilityName[Main.player[frame].first] + "(" + cardName[Main.player[frame].first] + ")\n" + cardOracle[Main.player[frame].first];
@@ -82,7 +82,7 @@ public class Note : MonoBehaviour
 
     public void OnSpecialNoteLeft(int cardType)
     {
-        if (main.specialCond == 1) return;
+        if (main.specialCond == (int)Special.NoPicked) return;
         specialNote.SetActive(true);
         specialText.GetComponent<Text>().text = abilityName[cardType] + "(" + cardName[cardType] + ")\n" + cardOracle[cardType];
         specialNote.GetComponent<RectTransform>().pivot = new Vector2(1, 1);
