@@ -392,7 +392,7 @@ public class Main : MonoBehaviour
                         //超能力少女スキルは最終ターンにはもう使えない
                         if (turn == 2)
                         {
-                            if (player[i].first == 5 && player[i].ability)
+                            if (player[i].first == (int)Cards.Hana && player[i].ability)
                             {
                                 player[i].ability = false;
                                 special[i].transform.Find("Lock").gameObject.SetActive(true);
@@ -522,7 +522,7 @@ public class Main : MonoBehaviour
                             }
                             winMsg += player[i].playerName;
                             //ハートを表示させる
-                            for (int j = 0; j <= player[i].counter[0]; j++)
+                            for (int j = 0; j <= player[i].counter[(int)Cards.Isebuy]; j++)
                             {
                                 if (player[i].score < 3)
                                 {
@@ -566,7 +566,7 @@ public class Main : MonoBehaviour
                             WO.transform.localPosition = pos[i];
                             List <int> cPresen = JudgePresen(player[winner[i]].counter);
                             WO.GetComponent<Winner>().presen = DeepCopyList(cPresen);
-                            WO.GetComponent<Winner>().crownNum = player[winner[i]].counter[0];
+                            WO.GetComponent<Winner>().crownNum = player[winner[i]].counter[(int)Cards.Isebuy];
                             WO.transform.Find("PlayerIcon").GetComponent<Image>().sprite = iconSprite[player[winner[i]].iconId];
                             WO.transform.Find("PlayerName").GetComponent<Text>().text = player[winner[i]].playerName;
                             player[winner[i]].presen.Add(cPresen);
@@ -775,7 +775,7 @@ public class Main : MonoBehaviour
             switch (cardType)
             {
                 //水波くおんのみ
-                case 2:
+                case (int)Cards.Kohaku:
                     for (int i = 0; i < player.Length; i++)
                     {
                         if (i != pl)
@@ -785,11 +785,11 @@ public class Main : MonoBehaviour
                     }
                     break;
                 //超能力少女
-                case 5:
+                case (int)Cards.Hana:
                     player[pl].actParam = 3;
                     break;
                 //小悪魔
-                case 6:
+                case (int)Cards.Mayo:
                     player[pl].actParam = Random.Range(3, 6);
                     break;
                 default:
@@ -1073,18 +1073,18 @@ public class Main : MonoBehaviour
         }
 
         //小悪魔だけふいんき見るために白猫勘定する
-        if (pl.ability && pl.first == 1)
+        if (pl.ability && pl.first == (int)Cards.Konomi)
         {
-            pl.counter[1]++;
+            pl.counter[(int)Cards.Konomi]++;
         }
 
         List<int> reach = JudgeReach(pl.counter);
         List<List<int>> pair = JudgePair(pl.counter, reach);
 
         //泉谷このみで
-        if (pl.ability && pl.first == 1)
+        if (pl.ability && pl.first == (int)Cards.Konomi)
         {
-            pl.counter[1]--;
+            pl.counter[(int)Cards.Konomi]--;
         }
 
         score += 4 * reach.Count;
@@ -1102,7 +1102,7 @@ public class Main : MonoBehaviour
         switch (pl.first)
         {
             //フラグ対策
-            case 0:
+            case (int)Cards.Isebuy:
                 //pl.reachListが[4,4]とかだったら[8,8]にしたい
                 foreach (List<int> wait in pair)
                 {
@@ -1124,10 +1124,10 @@ public class Main : MonoBehaviour
                 score += 3;
                 break;
             //みなもは影響しない
-            case 1:
+            case (int)Cards.Konomi:
                 break;
             //基本的に影響しない
-            case 2:
+            case (int)Cards.Kohaku:
                 break;
             //常に自分はリーチになる
             default:
@@ -1144,20 +1144,20 @@ public class Main : MonoBehaviour
         if (pl.otherKohaku > 0)
         {
             //しおやんソング更新
-            if (pl.first != 2 || !pl.ability)
+            if (pl.first != (int)Cards.Kohaku || !pl.ability)
             {
-                if (pl.score + pl.counter[0] >= 2)
+                if (pl.score + pl.counter[(int)Cards.Isebuy] >= 2)
                 {
                     return 99;
                 }
-                return 20 * (2 + pl.counter[0]);
+                return 20 * (2 + pl.counter[(int)Cards.Isebuy]);
             }
         }
-        if (pl.score + pl.counter[0] >= 2)
+        if (pl.score + pl.counter[(int)Cards.Isebuy] >= 2)
         {
             return 999;
         }
-        return 100 * (1 + pl.counter[0]);
+        return 100 * (1 + pl.counter[(int)Cards.Isebuy]);
     }
 
     //画面のタッチを検知
@@ -1186,7 +1186,7 @@ public class Main : MonoBehaviour
     {
         switch (player[playerId].first)
         {
-            case 0:
+            case (int)Cards.Isebuy:
                 proceed = true;
                 if (player[playerId].otherMayo)
                 {
@@ -1204,17 +1204,17 @@ public class Main : MonoBehaviour
                 proceed = false;
                 return;
             //泉谷このみ
-            case 1:
+            case (int)Cards.Konomi:
                 player[playerId].myKonomi = UnityEngine.Random.value < turn/10f;
                 if (player[playerId].myKonomi)
                 {
-                    player[playerId].counter[1]++;
+                    player[playerId].counter[(int)Cards.Konomi]++;
 
                     //ランプ更新
                     GameObject obj = frame[playerId].transform.Find("FieldIcon" + 1).gameObject;
                     List<int> lamp = JudgeReach(player[playerId].counter);
                     frame[playerId].transform.Find("FieldIcon1/Lamp").gameObject.SetActive(lamp.IndexOf(1) != -1);
-                    obj.transform.Find("FieldNum").gameObject.GetComponent<Text>().text = player[playerId].counter[1] + "";
+                    obj.transform.Find("FieldNum").gameObject.GetComponent<Text>().text = player[playerId].counter[(int)Cards.Konomi] + "";
                     //結果表示はいらんな
 
                     player[playerId].spMsg = player[playerId].playerName + "が" + note.abilityName[player[playerId].first] + "を発動しました。結果: 成功";
@@ -1225,30 +1225,30 @@ public class Main : MonoBehaviour
                 }
 
                 break;
-            case 2:
+            case (int)Cards.Kohaku:
                 player[playerId].myKohaku = true;
                 actKohaku = true;
                 player[playerId].spMsg = player[playerId].playerName + "が" + note.abilityName[player[playerId].first] + "を発動しました。対戦相手の上がりが制限されます。";
                     break;
             //ちりぷくり
-            case 3:
+            case (int)Cards.Temari:
                 proceed = true;
                 OpenWindow(8, "[超能力少女の機知]の効果で\n3ターン後に得るカードを選んでください。");
                 proceed = false;
                 return;
             //リキエリ
-            case 4:
+            case (int)Cards.Amaru:
                 flowAngle = new Vector3(0, 0, 180 - flowAngle.z);
                 player[playerId].myAmeru = true;
                 player[playerId].spMsg = player[playerId].playerName + "が" + note.abilityName[player[playerId].first] + "を発動しました。流れが逆向きになりました。";
                 break;
             //安芸 倫也
-            case 5:
+            case (int)Cards.Hana:
                 //ウィンドウ開けないからメソッドの中で宣言する方針
                 player[playerId].myHana = true;
                 break;
             //小悪魔
-            case 6:
+            case (int)Cards.Mayo:
                 player[playerId].myMayo = true;
                 player[playerId].spMsg = player[playerId].playerName + "が" + note.abilityName[player[playerId].first] + "を発動しました。対戦相手はランダムにカードを出します。";
                 break;
@@ -1258,7 +1258,7 @@ public class Main : MonoBehaviour
         special[playerId].transform.Find("Lock").gameObject.SetActive(true);
 
         //アクションが終わったら待つ
-        if (player[playerId].first == 1)
+        if (player[playerId].first == (int)Cards.Konomi)
         {
             proceed = true;
             //小悪魔
@@ -1326,8 +1326,8 @@ public class Main : MonoBehaviour
     void FieldV(int plId)
     {
         //自分
-        player[plId].counter[0]--;
-        frame[plId].transform.Find("FieldIcon" + 0).gameObject.transform.Find("FieldNum").gameObject.GetComponent<Text>().text = player[plId].counter[0] + "";
+        player[plId].counter[(int)Cards.Isebuy]--;
+        frame[plId].transform.Find("FieldIcon" + 0).gameObject.transform.Find("FieldNum").gameObject.GetComponent<Text>().text = player[plId].counter[(int)Cards.Isebuy] + "";
 
         //カードを増やす
         cardList.Add(Instantiate(cardPrefab));
@@ -1404,17 +1404,17 @@ public class Main : MonoBehaviour
         switch (player[plId].first)
         {
             //泉谷このみ
-            case 1:
+            case (int)Cards.Konomi:
                 player[plId].myKonomi = UnityEngine.Random.value < turn / 10f;
                 if (player[plId].myKonomi)
                 {
-                    player[plId].counter[1]++;
+                    player[plId].counter[(int)Cards.Konomi]++;
 
                     //ランプ更新
                     GameObject obj = frame[plId].transform.Find("FieldIcon" + 1).gameObject;
                     List<int> lamp = JudgeReach(player[plId].counter);
                     frame[plId].transform.Find("FieldIcon1/Lamp").gameObject.SetActive(lamp.IndexOf(1) != -1);
-                    obj.transform.Find("FieldNum").gameObject.GetComponent<Text>().text = player[plId].counter[1] + "";
+                    obj.transform.Find("FieldNum").gameObject.GetComponent<Text>().text = player[plId].counter[(int)Cards.Konomi] + "";
                     //結果表示はいらんな
 
                     player[plId].spMsg = player[plId].playerName + "が" + note.abilityName[player[plId].first] + "を発動しました。結果: 成功";
@@ -1425,13 +1425,13 @@ public class Main : MonoBehaviour
                 }
 
                 break;
-            case 2:
+            case (int)Cards.Kohaku:
                 player[plId].myKohaku = true;
                 actKohaku = true;
                 player[plId].spMsg = player[plId].playerName + "が" + note.abilityName[player[plId].first] + "を発動しました。対戦相手の上がりが制限されます。";
                 break;
             //ちりぷくり
-            case 3:
+            case (int)Cards.Temari:
                 watch[plId].SetActive(true);
                 watch[plId].GetComponent<Image>().sprite = watchSprite[0];
                 Vector3 w = frame[plId].transform.Find("FieldIcon" + player[plId].myTemari).localPosition;
@@ -1440,12 +1440,12 @@ public class Main : MonoBehaviour
                 player[plId].spMsg = player[plId].playerName + "が" + note.abilityName[player[plId].first] + "を発動しました。対象: " + note.cardName[player[plId].myTemari];
                 break;
             //リキエリ
-            case 4:
+            case (int)Cards.Amaru:
                 player[plId].myAmeru = true;
                 player[plId].spMsg = player[plId].playerName + "が" + note.abilityName[player[plId].first] + "を発動しました。流れが逆向きになりました。";
                 break;
             //小悪魔
-            case 6:
+            case (int)Cards.Mayo:
                 player[plId].myMayo = true;
                 player[plId].spMsg = player[plId].playerName + "が" + note.abilityName[player[plId].first] + "を発動しました。対戦相手はランダムにカードを出します。";
                 break;
@@ -1467,7 +1467,7 @@ public class Main : MonoBehaviour
         if (cpuLv == 0)
         {
             //水波くおんが出されたら発動
-            if (player[plId].first == 2)
+            if (player[plId].first == (int)Cards.Kohaku)
             {
                 for (int pl = 0; pl < player.Length; pl++)
                 {
@@ -1485,7 +1485,7 @@ public class Main : MonoBehaviour
                 return false;
             }
             //必殺技即反応
-            else if(player[plId].first != 3 && player[plId].first != 5)
+            else if(player[plId].first != (int)Cards.Temari && player[plId].first != (int)Cards.Hana)
             {
                 for (int i = 0; i < player[plId].hand.Count; i++)
                 {
@@ -1501,13 +1501,13 @@ public class Main : MonoBehaviour
 
             bool isGo = Random.value < 0.4f;
             //超能力少女たちは必ず発動
-            if (player[plId].first == 3 || player[plId].first == 5)
+            if (player[plId].first == (int)Cards.Temari || player[plId].first == (int)Cards.Hana)
             {
                 isGo = true;
             }
             if (isGo)
             {
-                if (player[plId].first == 0)
+                if (player[plId].first == (int)Cards.Isebuy)
                 {
                     int r = UnityEngine.Random.Range(0, 6);
                     player[plId].myV.Add(cardPair[r, 0]);
@@ -1515,17 +1515,17 @@ public class Main : MonoBehaviour
                     player[plId].spMsg = player[plId].playerName + "が" + note.abilityName[player[plId].first] + "を発動しました。対象: "
                     + note.cardName[cardList[player[plId].hand[cardPair[r, 0]]].GetComponent<Card>().GetCardType()];
                 }
-                else if (player[plId].first == 3)
+                else if (player[plId].first == (int)Cards.Temari)
                 {
                     int r = UnityEngine.Random.Range(0, 6);
-                    if (r >= 3)
+                    if (r >= (int)Cards.Temari)
                     {
                         r++;
                     }
                     player[plId].myTemari = r;
                     player[plId].myTemariTurn = turn + 2;
                 }
-                else if (player[plId].first == 5)
+                else if (player[plId].first == (int)Cards.Hana)
                 {
                     if (turn > 2)
                     {
@@ -1533,12 +1533,12 @@ public class Main : MonoBehaviour
                     }
                     int r = UnityEngine.Random.Range(0, 4);
                     player[plId].myHanaCard.Add(r);
-                    player[plId].myHanaCard.Add(5);
+                    player[plId].myHanaCard.Add((int)Cards.Hana);
                     player[plId].spMsg = player[plId].playerName + "が" + note.abilityName[player[plId].first] + "を発動しました。"
                         + "[" + note.cardName[cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Card>().GetCardType()] + "]"
-                        + "が[" + note.cardName[5] + "]になりました。";
-                    cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Card>().SetCardType(5);
-                    cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Image>().sprite = cardSprite[5];
+                        + "が[" + note.cardName[(int)Cards.Hana] + "]になりました。";
+                    cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Card>().SetCardType((int)Cards.Hana);
+                    cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Image>().sprite = cardSprite[(int)Cards.Hana];
                 }
             }
             return isGo;
@@ -1550,7 +1550,7 @@ public class Main : MonoBehaviour
             {
                 //異世界から来た召喚者
                 //計算負荷かかるけど手札4枚で済んでよかった...
-                case 0:
+                case (int)Cards.Isebuy:
                     int maxScore = 0;
                     int maxCT = 0;
                     for (int j = 0; j < cardPair.GetLength(0); j++)
@@ -1590,12 +1590,12 @@ public class Main : MonoBehaviour
                     }
                     break;
                 //みなもの場合
-                case 1:
+                case (int)Cards.Konomi:
                     for (int j = 0; j < player.Length; j++)
                     {
                         if (j == plId)
                         {
-                            player[j].counter[1]++;
+                            player[j].counter[(int)Cards.Konomi]++;
                         }
                         for (int i = 0; i < player[j].hand.Count; i++)
                         {
@@ -1609,7 +1609,7 @@ public class Main : MonoBehaviour
                         }
                         if (j == plId)
                         {
-                            player[j].counter[1]--;
+                            player[j].counter[(int)Cards.Konomi]--;
                         }
                     }
                     for (int j = 0; j < player.Length; j++)
@@ -1622,7 +1622,7 @@ public class Main : MonoBehaviour
                     }
                     break;
                 //水波くおん
-                case 2:
+                case (int)Cards.Kohaku:
                     for (int i = 0; i < player[plId].hand.Count; i++)
                     {
                         player[plId].counter[cardList[player[plId].hand[i]].GetComponent<Card>().GetCardType()]++;
@@ -1678,10 +1678,10 @@ public class Main : MonoBehaviour
                     }
                     break;
                 //ちりぷくり
-                case 3:
+                case (int)Cards.Temari:
                     //ランダムで選ぶ
                     int rand = UnityEngine.Random.Range(0, 5) + 1;
-                    if (rand >= 3)
+                    if (rand >= (int)Cards.Temari)
                     {
                         rand++;
                     }
@@ -1689,7 +1689,7 @@ public class Main : MonoBehaviour
                     player[plId].myTemariTurn = turn + 2;
                     return true;
                 //リキエリ
-                case 4:
+                case (int)Cards.Amaru:
                     for (int j = 0; j < player.Length; j++)
                     {
                         for (int i = 0; i < player[j].hand.Count; i++)
@@ -1811,7 +1811,7 @@ public class Main : MonoBehaviour
                     }
                     break;
                 //安芸 倫也
-                case 5:
+                case (int)Cards.Hana:
                     int target;
                     int[] targetScore;
                     int maxNote = 0;
@@ -1861,15 +1861,15 @@ public class Main : MonoBehaviour
                         }
                     }
                     player[plId].myHanaCard.Add(maxNote);
-                    player[plId].myHanaCard.Add(5);
+                    player[plId].myHanaCard.Add((int)Cards.Hana);
                     player[plId].spMsg = player[plId].playerName + "が" + note.abilityName[player[plId].first] + "を発動しました。"
                         + "[" + note.cardName[cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Card>().GetCardType()] + "]"
-                        + "が[" + note.cardName[5] + "]になりました。";
-                    cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Card>().SetCardType(5);
-                    cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Image>().sprite = cardSprite[5];
+                        + "が[" + note.cardName[(int)Cards.Hana] + "]になりました。";
+                    cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Card>().SetCardType((int)Cards.Hana);
+                    cardList[player[plId].hand[player[plId].myHanaCard[0]]].GetComponent<Image>().sprite = cardSprite[(int)Cards.Hana];
                     return true;
                 //小悪魔
-                case 6:
+                case (int)Cards.Mayo:
                     //ターンが切れる場合は，2回目以降の場合とする
                     if (player[plId].actParam == turn)
                     {
