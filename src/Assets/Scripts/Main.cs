@@ -949,7 +949,7 @@ public class Main : MonoBehaviour
     List<int> JudgePresen(int[] counter)
     {
         List<int> presen = new List<int>();
-        int four = 0;
+        int three = 0;
         int typeNum = 0;
         for (int i = 1; i <= 6; i++)
         {
@@ -958,7 +958,7 @@ public class Main : MonoBehaviour
                 typeNum++;
                 if (counter[i] >= 3)
                 {
-                    four++;
+                    three++;
                 }
             }
         }
@@ -969,7 +969,7 @@ public class Main : MonoBehaviour
         }
         for (int i = 1; i <= 6; i++)
         {
-            if (counter[i] >= 4 || (four>=2 && counter[i]>=3))
+            if (counter[i] >= 4 || (three>=2 && counter[i]>=3))
             {
                 presen.Add(i);
             }
