@@ -1698,7 +1698,7 @@ public class Main : MonoBehaviour
                             List<int> reach = JudgeReach(player[j].counter);
                             player[j].counter[cardList[player[j].hand[i]].GetComponent<Card>().GetCardType()]--;
 
-                            //自分がリーチの場合，次の人の手札にあれば锋
+                            //自分がリーチの場合，次の人の手札にあれば発動
                             if (j == plId)
                             {
                                 int nextPlNo = j + 1;
@@ -1715,7 +1715,7 @@ public class Main : MonoBehaviour
                                     }
                                 }
                             }
-                            //他の人がリーチの場合，前の人の手札にあれば锋
+                            //他の人がリーチの場合，前の人の手札にあれば発動
                             else
                             {
                                 int nextPlNo = j + 3;
