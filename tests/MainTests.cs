@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7-13: a match against three CPUs.
+// A match against three CPUs.
 public class MainTests
 {
     static string Message => Play.Window + "/Message";

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Jobs 14-16: the Result scene, and a whole match that reaches it.
+// The Result scene, and a whole match that reaches it.
 public class ResultTests
 {
     [Fact]

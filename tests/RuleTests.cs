@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on: winning sets, reach lamps, the end of a round, the special rules.
+// The rules a match rests on: winning sets, reach lamps, the end of a round, the special rules.
 public class RuleTests
 {
     static int[] Counter(string digits) => digits.Select(c => c - '0').ToArray();

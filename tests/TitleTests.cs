@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Jobs 1-6: the Title scene.
+// The Title scene.
 public class TitleTests
 {
     [Fact]
