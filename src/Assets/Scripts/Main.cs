@@ -828,7 +828,7 @@ public class Main : MonoBehaviour
             return UnityEngine.Random.Range(0,4);
         }
 
-        int pQ = 0;
+        int pick = 0;
         int max = -1;
 
         int numPick = 1;
@@ -856,7 +856,7 @@ public class Main : MonoBehaviour
                     player[cpu].counter[cardList[player[cpu].hand[i]].GetComponent<Card>().GetCardType()]--;
                     if (value > max)
                     {
-                        pQ = i;
+                        pick = i;
                         max = value;
                         numPick = 1;
                     }
@@ -865,11 +865,11 @@ public class Main : MonoBehaviour
                         numPick++;
                         if (UnityEngine.Random.value < 1.0f / numPick)
                         {
-                            pQ = i;
+                            pick = i;
                         }
                     }
                 }
-                return pQ;
+                return pick;
             default:
                 int[] myScore = new int[player[cpu].hand.Count];
                 int nextPl = cpu + 1;
@@ -928,7 +928,7 @@ public class Main : MonoBehaviour
                 {
                     if (myScore[i] - nextScore[i] > max)
                     {
-                        pQ = i;
+                        pick = i;
                         max = myScore[i] - nextScore[i];
                         numPick = 1;
                     }
@@ -937,12 +937,12 @@ public class Main : MonoBehaviour
                         numPick++;
                         if (UnityEngine.Random.value < 1.0f / numPick)
                         {
-                            pQ = i;
+                            pick = i;
                         }
                     }
                 }
 
-                return pQ;
+                return pick;
         }
     }
 
