@@ -9,7 +9,7 @@ public class Slider : MonoBehaviour
     private Image volImage;
     private AudioSource audioSource;
     private Vector2 mousePos;
-    private bool drug;
+    private bool drag;
     private static float vol = 0.333f;
 
     public Sprite[] volSprite;
@@ -27,12 +27,12 @@ public class Slider : MonoBehaviour
         else if (vol <= 0.667f) volImage.sprite = volSprite[2]; //中
         else volImage.sprite = volSprite[3];    //大
         audioSource.volume = vol * vol;
-        drug = false;
+        drag = false;
     }
 
     public void FixedUpdate()
     {
-        if (drug)
+        if (drag)
         {
             mousePos.x = (Input.mousePosition.x / Screen.width) * canvasRect.sizeDelta.x - canvasRect.sizeDelta.x / 2;
             mousePos.x -= volume.transform.localPosition.x;
@@ -50,11 +50,11 @@ public class Slider : MonoBehaviour
 
     public void OnClick()
     {
-        drug = true;
+        drag = true;
     }
 
     public void OnRelease()
     {
-        drug = false;
+        drag = false;
     }
 }
