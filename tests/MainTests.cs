@@ -107,6 +107,9 @@ public class MainTests
     {
         Play.Match(13, special: 2);
         Play.FirstCard(2);
+        // Each player counts the opponents whose special is Kohaku.
+        Assert.All(Enumerable.Range(0, 4), seat =>
+            Assert.Equal(Enumerable.Range(0, 4).Count(other => other != seat && Main.player[other].first == 2), Main.player[seat].otherKohaku));
         Main.player[(Play.Me + 1) % 4].counter = new[] { 0, 4, 0, 0, 0, 0, 0 };
         Special();
         Play.Do("click " + Play.Hand(0));

@@ -780,7 +780,7 @@ public class Main : MonoBehaviour
                     {
                         if (i != pl)
                         {
-                            player[pl].otherKohaku++;
+                            player[i].otherKohaku++;
                         }
                     }
                     break;
