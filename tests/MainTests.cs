@@ -212,6 +212,23 @@ public class MainTests
     }
 
     [Fact]
+    public void UnderMayoHanaTurnsTheCardIntoAKindAtRandom()
+    {
+        Play.Match(20, special: 2);
+        Assert.True(Play.ToChoice());
+        Play.PlayAs(5);
+        Assert.Equal("このターン、出すカードはランダムです。スペシャルを発動しますか？", UnderMayo(2));
+        Play.Do("click " + Play.Window + "/Yes");
+        Assert.Equal("このターン、出すカードはランダムです。", Play.Text(Message));
+        Play.Do("click " + Play.Window + "/OK");
+        Assert.EndsWith("をどのカードとして出しますか？", Play.Text(Message));
+        // The kind chosen is replaced by one drawn from all seven: with this seed, Mayo (6).
+        UnityEngine.Random.InitState(6);
+        Play.Do("click " + Play.Window + "/Card0");
+        Assert.EndsWith("が[恋惡まよ]になりました。", Play.NextWindow());
+    }
+
+    [Fact]
     public void CpusUseTheirSpecialsAndLogThem()
     {
         Play.Match(19, lv: 0, special: 0);

@@ -1375,7 +1375,7 @@ public class Main : MonoBehaviour
     {
         if (player[playerId].otherMayo)
         {
-            cardPos = Random.Range(0, player[playerId].hand.Count);
+            cardPos = Random.Range(0, 7);
         }
         player[playerId].myHanaCard.Add(cardPos);
         player[playerId].spMsg = player[playerId].playerName + "が" + note.abilityName[player[playerId].first] + "を発動しました。"
