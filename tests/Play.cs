@@ -77,11 +77,13 @@ static class Play
 
     public static string Hand(int i) => Clickable(Frame(Me) + "/card")[i];
 
+    public static Card CardOf(string path) => GameObject.Find("Parent").transform.Find(path.Substring("Canvas/Parent/".Length)).GetComponent<Card>();
+
     // Plays a card of his hand as the given kind (turned into it as Hana's ability does).
     public static void PlayAs(int type, int i = 0)
     {
         string card = Hand(i);
-        GameObject.Find("Parent").transform.Find(card.Substring("Canvas/Parent/".Length)).GetComponent<Card>().SetCardType(type);
+        CardOf(card).SetCardType(type);
         Do("click " + card);
     }
 

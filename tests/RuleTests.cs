@@ -72,14 +72,33 @@ public class RuleTests
         Assert.Equal(rule != 1, Play.Line("Canvas/SpecialNote") != null);
     }
 
+    // Turn 2 against CPUs of the given level, the human's first card of the given kind; the next CPU holds the given special.
+    static int NextCpuHolds(int special, int seed, int first, int lv = 1)
+    {
+        Play.Match(seed, lv, special: 0);
+        Play.FirstCard(first);
+        int cpu = (Play.Me + 1) % 4;
+        Main.player[cpu].first = special;
+        Main.player[cpu].ability = true;
+        return cpu;
+    }
+
+    // A Lv2 CPU's Konomi is used when someone could win: here the human, by the pair of Hana that his Isebuy
+    // would play, though Konomi and Kohaku, which would win alone, are not in his hand.
+    [Fact]
+    public void ACpuSeesTheWinThatAnIsebuyPairWouldGive()
+    {
+        int cpu = NextCpuHolds(1, 34, first: 0);
+        Main.player[Play.Me].counter = Counter("1320000");
+        foreach (string card in Play.Clickable(Play.Frame(Play.Me) + "/card")) Play.CardOf(card).SetCardType(5);
+        Play.Do("click " + Play.Hand(0));
+        Assert.Contains(Main.player[cpu].playerName + "が[猫耳少女の愛嬌]を発動しました。", Play.NextWindow());
+    }
+
     [Fact]
     public void ACpusHanaIsUsedOnceAndLocked()
     {
-        Play.Match(33, lv: 1, special: 0);
-        Play.FirstCard(3);
-        int cpu = (Play.Me + 1) % 4;
-        Main.player[cpu].first = 5;
-        Main.player[cpu].ability = true;
+        int cpu = NextCpuHolds(5, 33, first: 3);
         Play.Do("click " + Play.Hand(0));
         Assert.NotNull(Play.Line(Play.Frame(cpu) + "/Special/Lock"));
         Assert.False(Main.player[cpu].ability);

@@ -1036,13 +1036,13 @@ public class Main : MonoBehaviour
         {
             if (reach.IndexOf(i) >= 0)
             {
-                break;
+                continue;
             }
             for (int j = i; j <= 6; j++)
             {
                 if (reach.IndexOf(j) >= 0)
                 {
-                    break;
+                    continue;
                 }
                 int[] cp = DeepCopyArray(counter);
                 cp[i]++;
@@ -1108,16 +1108,16 @@ public class Main : MonoBehaviour
                 {
                     if (wait[0] == wait[1])
                     {
-                        if (pl.hand.Count(n => n == wait[0]) >= 2)
+                        if (pl.hand.Count(n => cardList[n].GetComponent<Card>().GetCardType() == wait[0]) >= 2)
                         {
-                            EvalWin(pl);
+                            score += EvalWin(pl);
                         }
                     }
                     else
                     {
-                        if (pl.hand.Count(n => n == wait[0]) >= 1 && pl.hand.Count(n => n == wait[1]) >= 1)
+                        if (pl.hand.Count(n => cardList[n].GetComponent<Card>().GetCardType() == wait[0]) >= 1 && pl.hand.Count(n => cardList[n].GetComponent<Card>().GetCardType() == wait[1]) >= 1)
                         {
-                            EvalWin(pl);
+                            score += EvalWin(pl);
                         }
                     }
                 }
