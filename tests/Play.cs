@@ -35,6 +35,7 @@ static class Play
 
     public static void Title(int seed = 1)
     {
+        _ = Main.myInfo; // Main's first use draws a number (its default MyInfo): not after the seed, in the first test only
         UnityEngine.Random.InitState(seed);
         Main.myInfo = new MyInfo("Tester", 3);
         Host.Load();
