@@ -95,6 +95,17 @@ public class RuleTests
         Assert.Contains(Main.player[cpu].playerName + "が[猫耳少女の愛嬌]を発動しました。", Play.NextWindow());
     }
 
+    // A Lv2 CPU's Amaru reverses the flow when the kind it would wait for is in the next player's hand.
+    [Fact]
+    public void ACpuReversesTheFlowWhenTheNextHandHoldsItsWait()
+    {
+        int cpu = NextCpuHolds(4, 35, first: 0);
+        Main.player[cpu].counter = Counter("0310000");
+        foreach (string card in Enumerable.Range(0, 4).SelectMany(Play.Cards)) Play.CardOf(card).SetCardType(2);
+        Play.Do("click " + Play.Hand(0));
+        Assert.Contains(Main.player[cpu].playerName + "が[魔法少女の謀略]を発動しました。", Play.NextWindow());
+    }
+
     [Fact]
     public void ACpusHanaIsUsedOnceAndLocked()
     {

@@ -1709,7 +1709,7 @@ public class Main : MonoBehaviour
                                 nextPlNo %= 4;
                                 foreach (int r in reach)
                                 {
-                                    if (player[nextPlNo].hand.Count(n => n == r) >= 1)
+                                    if (player[nextPlNo].hand.Count(n => cardList[n].GetComponent<Card>().GetCardType() == r) >= 1)
                                     {
                                         return true;
                                     }
@@ -1726,7 +1726,7 @@ public class Main : MonoBehaviour
                                 nextPlNo %= 4;
                                 foreach (int r in reach)
                                 {
-                                    if (player[nextPlNo].hand.Count(n => n == r) >= 1)
+                                    if (player[nextPlNo].hand.Count(n => cardList[n].GetComponent<Card>().GetCardType() == r) >= 1)
                                     {
                                         return true;
                                     }
