@@ -83,6 +83,17 @@ public class RuleTests
         return cpu;
     }
 
+    // A Lv1 CPU that can win with a card of its hand keeps its special.
+    [Fact]
+    public void ACpuThatCanWinKeepsItsSpecial()
+    {
+        int cpu = NextCpuHolds(4, 36, first: 0, lv: 0);
+        Main.player[cpu].counter = Counter("0300000");
+        foreach (string card in Play.Cards(cpu)) Play.CardOf(card).SetCardType(1);
+        Play.Do("click " + Play.Hand(0));
+        Assert.Null(Play.Line(Play.Frame(cpu) + "/Special/Lock"));
+    }
+
     // A Lv2 CPU's Konomi is used when someone could win: here the human, by the pair of Hana that his Isebuy
     // would play, though Konomi and Kohaku, which would win alone, are not in his hand.
     [Fact]

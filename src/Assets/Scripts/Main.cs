@@ -1492,7 +1492,7 @@ public class Main : MonoBehaviour
                     player[plId].counter[cardList[player[plId].hand[i]].GetComponent<Card>().GetCardType()]++;
                     int presenNum = JudgePresen(player[plId].counter).Count;
                     player[plId].counter[cardList[player[plId].hand[i]].GetComponent<Card>().GetCardType()]--;
-                    if (presenNum >= 100)
+                    if (presenNum >= 1)
                     {
                         return false;
                     }
