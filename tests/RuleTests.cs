@@ -125,5 +125,14 @@ public class RuleTests
         Assert.NotNull(Play.Line(Play.Frame(cpu) + "/Special/Lock"));
         Assert.False(Main.player[cpu].ability);
         Assert.Contains(Main.player[cpu].playerName + "が[綿毛妖精の魅惑]を発動しました。", Play.NextWindow());
+        // A new round forgets the card picked: its Hana then turns the card it picks, not this round's.
+        Assert.True(Play.ToChoice());
+        Play.Main.turn = 10;
+        Play.Do("click " + Play.Hand(0));
+        Play.FirstCard(3);
+        Main.player[cpu].first = 5;
+        Main.player[cpu].ability = true;
+        Play.Do("click " + Play.Hand(0));
+        Assert.Equal(2, Main.player[cpu].myHanaCard.Count);
     }
 }

@@ -597,6 +597,7 @@ public class Main : MonoBehaviour
                             player[i].myTemari = -1;
                             player[i].myTemariTurn = -1;
                             player[i].otherMayo = false;
+                            player[i].myHanaCard = new List<int>();
                             special[i].GetComponent<Image>().sprite = empty;
                             special[i].GetComponent<Image>().raycastTarget = false;
                             special[i].transform.Find("Lock").gameObject.SetActive(false);
